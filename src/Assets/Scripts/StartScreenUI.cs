@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StartScreenUI : MonoBehaviour
+{
+    public void OnFadeOutFinished()
+    {
+        gameObject.SetActive(false);
+    }
+}

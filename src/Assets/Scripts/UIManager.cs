@@ -1,0 +1,21 @@
+using UnityEngine;
+using TMPro;
+
+public class UIManager : MonoBehaviour
+{
+    [SerializeField]
+    private TextMeshProUGUI playerLives;
+    [SerializeField]
+    private TextMeshProUGUI spiresLeft;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    public void UpdateUI()
+    {
+        playerLives.text = "x " + Singleton<GameManager>.Instance.LivesLeft;
+        spiresLeft.text = "x " + Singleton<GameManager>.Instance.SpiresLeft + " left";
+    }
+}
