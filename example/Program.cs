@@ -52,7 +52,7 @@ public static class Host
                     Input.Press(Enum.Parse<KeyCode>(word[1]).ToString());
                     break;
                 case "wait":
-                    for (float t = 0; t < float.Parse(word[1]) - 0.001f; t += 0.02f)
+                    for (int frames = (int)Math.Round(float.Parse(word[1]) / 0.02f); frames > 0; frames--)
                     {
                         Engine.Frame();
                     }
