@@ -80,11 +80,6 @@ public static class Host
 
     static void BuildScene()
     {
-        AudioMixer mixer = new AudioMixer { name = "Mixer" };
-        Add<AudioManager>(Make("AudioManager"), "crystalWhispers", new List<AudioClip> { Clip("Whisper1"), Clip("Whisper2") },
-            "footsteps", new List<AudioClip> { Clip("Footstep1"), Clip("Footstep2") }, "jumpClip", Clip("Jump"), "ambienceClip", Clip("Ambience"),
-            "backgroundMusicClip", Clip("Music"), "playerSourceGroup", Group(mixer, "Player"), "whispersSourceGroup", Group(mixer, "Whispers"),
-            "ambienceSourceGroup", Group(mixer, "Ambience"), "backgroundMusicGroup", Group(mixer, "Music"));
         Make("ObserverPattern").AddComponent<ObserverPattern>();
         GameObject start = Make("StartCanvas");
         start.AddComponent<StartScreenUI>();
@@ -120,6 +115,11 @@ public static class Host
         GameObject torch = Make("Torch", level, 2, 1);
         torch.AddComponent<Light>().intensity = 1;
         Add<LightFlicker>(torch, "amount", 0.5f, "speed", 2f);
+        AudioMixer mixer = new AudioMixer { name = "Mixer" };
+        Add<AudioManager>(Make("AudioManager"), "crystalWhispers", new List<AudioClip> { Clip("Whisper1"), Clip("Whisper2") },
+            "footsteps", new List<AudioClip> { Clip("Footstep1"), Clip("Footstep2") }, "jumpClip", Clip("Jump"), "ambienceClip", Clip("Ambience"),
+            "backgroundMusicClip", Clip("Music"), "playerSourceGroup", Group(mixer, "Player"), "whispersSourceGroup", Group(mixer, "Whispers"),
+            "ambienceSourceGroup", Group(mixer, "Ambience"), "backgroundMusicGroup", Group(mixer, "Music"));
         GameObject menu = Make("Menu");
         GameObject deathParticle = Make("DeathParticle");
         Add<GameManager>(Make("GameManager"), "startCanvas", start, "menuCanvas", menu, "endGameObject", endGame, "uiManager", uiManager,

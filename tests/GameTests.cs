@@ -191,6 +191,10 @@ public class GameTests : IDisposable
         Assert.InRange(Find("TextOffset").transform.eulerAngles.z, -22, 22);
         Play("send Crystal OnTriggerExit2D Player");
         Assert.Equal("Chromatic Abberation Off", Get<Animator>("Crystal").state);
+        output.GetStringBuilder().Clear();
+        Host.Load();
+        Play("click StartGame", "wait 0.02");
+        Assert.Contains("plays Whisper", output.ToString());
     }
 
     [Fact]

@@ -45,8 +45,9 @@ public class AudioManager : Singleton<AudioManager>
         }
     }
 
-    void Start()
+    protected override void Awake()
     {
+        base.Awake();
         //sfx
         whisperSource = gameObject.AddComponent<AudioSource>();
         playerSource = gameObject.AddComponent<AudioSource>();
