@@ -110,7 +110,7 @@ public static class Host
         GameObject floatingText = Make("FloatingText", textOffset, 15, 2);
         floatingText.AddComponent<TextMesh>();
         floatingText.AddComponent<Animator>();
-        Add<FloatingText>(floatingText, "mainCryslal", Add<MainCrystal>(crystal, "floatingTextOffset", textOffset, "floatingText", floatingText,
+        Add<FloatingText>(floatingText, "mainCrystal", Add<MainCrystal>(crystal, "floatingTextOffset", textOffset, "floatingText", floatingText,
             "textToPopUp", new List<string> { "Free us", "Light the spires", "The dark is near" }, "pitchValue", 80f));
         GameObject torch = Make("Torch", level, 2, 1);
         torch.AddComponent<Light>().intensity = 1;

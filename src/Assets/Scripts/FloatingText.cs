@@ -3,10 +3,10 @@ using UnityEngine;
 public class FloatingText : MonoBehaviour
 {
     [SerializeField]
-    private MainCrystal mainCryslal;
+    private MainCrystal mainCrystal;
     private void AnimationFinished()
     {
-        mainCryslal.SetFloatingText();
-        mainCryslal.isAnimationFinished = true;
+        mainCrystal.SetFloatingText();
+        mainCrystal.isAnimationFinished = true;
     }
 }
