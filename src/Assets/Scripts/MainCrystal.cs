@@ -33,7 +33,7 @@ public class MainCrystal : MonoBehaviour
         crystalSpeakingTextID = Animator.StringToHash("Crystal Speaking Text");
         chromaticAberrationOnID = Animator.StringToHash("Chromatic Abberation On");
         chromaticAberrationOffID = Animator.StringToHash("Chromatic Abberation Off");
-        Singleton<AudioManager>.Instance.PlayWisper();
+        Singleton<AudioManager>.Instance.PlayWhisper();
     }
 
     public void SetFloatingText()
@@ -62,7 +62,7 @@ public class MainCrystal : MonoBehaviour
         floatingText.GetComponent<TextMesh>().text = textToPopUp[random];
 
         floatingText.GetComponent<Animator>().Play(crystalSpeakingTextID, -1, 0f);
-        Singleton<AudioManager>.Instance.PlayWisper();
+        Singleton<AudioManager>.Instance.PlayWhisper();
         isAnimationFinished = false;
     }
 

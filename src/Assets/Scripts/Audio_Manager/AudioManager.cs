@@ -60,7 +60,7 @@ public class AudioManager : Singleton<AudioManager>
         backgroundMusicSource.outputAudioMixerGroup = backgroundMusicGroup;
 
         PlayAmbience();
-        PlayBacgroundMusic();
+        PlayBackgroundMusic();
     }
     private void PlayAmbience()
     {
@@ -69,14 +69,14 @@ public class AudioManager : Singleton<AudioManager>
         ambienceSource.Play();
     }
 
-    private void PlayBacgroundMusic()
+    private void PlayBackgroundMusic()
     {
         backgroundMusicSource.loop = true;
         backgroundMusicSource.clip = backgroundMusicClip;
         backgroundMusicSource.Play();
     }
 
-    public void PlayWisper()
+    public void PlayWhisper()
     {
         int random = Random.Range(0, crystalWhispers.Count);
         whisperSource.clip = crystalWhispers [random];
