@@ -93,7 +93,7 @@ public class GameManager : Singleton<GameManager>
         LivesLeft--;
         player.SetActive(false);   
         
-        Singleton<AudioManager>.Instance.PlayPlayerDeathSound();
+        AudioManager.Instance.PlayPlayerDeathSound();
         StartCoroutine(PlayerDeathParticles(player));
         
         if (LivesLeft == 0) return;

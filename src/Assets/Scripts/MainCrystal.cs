@@ -33,7 +33,7 @@ public class MainCrystal : MonoBehaviour
         crystalSpeakingTextID = Animator.StringToHash("Crystal Speaking Text");
         chromaticAberrationOnID = Animator.StringToHash("Chromatic Abberation On");
         chromaticAberrationOffID = Animator.StringToHash("Chromatic Abberation Off");
-        Singleton<AudioManager>.Instance.PlayWhisper();
+        AudioManager.Instance.PlayWhisper();
     }
 
     public void SetFloatingText()
@@ -62,7 +62,7 @@ public class MainCrystal : MonoBehaviour
         floatingText.GetComponent<TextMesh>().text = textToPopUp[random];
 
         floatingText.GetComponent<Animator>().Play(crystalSpeakingTextID, -1, 0f);
-        Singleton<AudioManager>.Instance.PlayWhisper();
+        AudioManager.Instance.PlayWhisper();
         isAnimationFinished = false;
     }
 
@@ -84,9 +84,9 @@ public class MainCrystal : MonoBehaviour
 
     public void SetAudioBackgroundPitch()
     {
-        Singleton<AudioManager>.Instance.BackgroundPitchValue = pitchValue / 100;
+        AudioManager.Instance.BackgroundPitchValue = pitchValue / 100;
     }
 
-    public void SetAudioAmbienceValume(float value) => Singleton<AudioManager>.Instance.SetAmbienceValue(value);
+    public void SetAudioAmbienceValume(float value) => AudioManager.Instance.SetAmbienceValue(value);
 
 }

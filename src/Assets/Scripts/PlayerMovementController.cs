@@ -139,7 +139,7 @@ public class PlayerMovementController : MonoBehaviour
                 jumpTime = Time.time + jumpHoldDuration;
 
                 rigidBody.AddForce(new Vector2(0f, jumpForce), ForceMode2D.Impulse);
-                Singleton<AudioManager>.Instance.PlayJump();
+                AudioManager.Instance.PlayJump();
             }
         }
         else if (isJumping)
@@ -171,7 +171,7 @@ public class PlayerMovementController : MonoBehaviour
 
     public void OnLightingFinished()
     {
-        Singleton<ObserverPattern>.Instance.NotifyActionObservers();
+        ObserverPattern.Instance.NotifyActionObservers();
         isLighting = false; 
     }
 
@@ -187,11 +187,11 @@ public class PlayerMovementController : MonoBehaviour
     {
         if(isOnGround)
         {
-            Singleton<AudioManager>.Instance.PlayFootstep();
+            AudioManager.Instance.PlayFootstep();
         }
     }
     private void PlayJump()
     {
-        Singleton<AudioManager>.Instance.PlayJump();
+        AudioManager.Instance.PlayJump();
     }
 }

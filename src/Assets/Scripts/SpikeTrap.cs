@@ -5,6 +5,6 @@ public class SpikeTrap : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         Debug.Log(collision.gameObject.name + " is Hit!");
-        Singleton<GameManager>.Instance.PlayerDeath(collision.gameObject);
+        GameManager.Instance.PlayerDeath(collision.gameObject);
     }
 }

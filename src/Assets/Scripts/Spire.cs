@@ -17,20 +17,20 @@ public class Spire : MonoBehaviour, IObserver
         particleObject.SetActive(true);
         lightObject.range = torchLitRange;
         GetComponent<Animator>().Play("Spire Bloom");
-        Singleton<GameManager>.Instance.SpiresLeft--;
+        GameManager.Instance.SpiresLeft--;
     }
 
     void Start()
     {
-        Singleton<GameManager>.Instance.SpiresLeft++;
+        GameManager.Instance.SpiresLeft++;
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        Singleton<ObserverPattern>.Instance.AddActionObserver(this);
+        ObserverPattern.Instance.AddActionObserver(this);
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        Singleton<ObserverPattern>.Instance.RemoveActionObserver(this);
+        ObserverPattern.Instance.RemoveActionObserver(this);
     }
 }

@@ -15,7 +15,7 @@ public class UIManager : MonoBehaviour
 
     public void UpdateUI()
     {
-        playerLives.text = "x " + Singleton<GameManager>.Instance.LivesLeft;
-        spiresLeft.text = "x " + Singleton<GameManager>.Instance.SpiresLeft + " left";
+        playerLives.text = "x " + GameManager.Instance.LivesLeft;
+        spiresLeft.text = "x " + GameManager.Instance.SpiresLeft + " left";
     }
 }
