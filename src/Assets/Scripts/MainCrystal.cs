@@ -50,13 +50,12 @@ public class MainCrystal : MonoBehaviour
 
         float randomOffsetX = Random.Range(-xOffset, xOffset);
         float randomOffsetY = Random.Range(-yOffset, yOffset);
-        Vector3 vector = new Vector3(startingOffset.x + randomOffsetX, startingOffset.y + randomOffsetY, startingOffset.z);
-        floatingTextOffset.transform.position = vector;
+        floatingTextOffset.transform.position = new Vector3(startingOffset.x + randomOffsetX, startingOffset.y + randomOffsetY, startingOffset.z);
 
         float randomAngle = Random.Range(-zAngleOffset, zAngleOffset);
-        Vector3 vector2 = floatingTextOffset.transform.eulerAngles;
-        vector2.z = randomAngle;
-        floatingTextOffset.transform.eulerAngles = vector2;
+        Vector3 eulerAngles = floatingTextOffset.transform.eulerAngles;
+        eulerAngles.z = randomAngle;
+        floatingTextOffset.transform.eulerAngles = eulerAngles;
 
         int random = Random.Range(0, textToPopUp.Count);
         floatingText.GetComponent<TextMesh>().text = textToPopUp[random];
